@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace Gazelle
+{
+    public class Main : Form
+    {
+    }
+}
