@@ -86,8 +86,8 @@ namespace Gazelle
             offset += 4; //sat does not use height
             offset += 4; //vel does not use height
 	        //end
-            Toolbox.ToBytes(Toolbox.FlipInt32((Int32)(gp.Start.Latitude * 3600000)), ref GpsBuffer, offset); offset += 4;
-            Toolbox.ToBytes(Toolbox.FlipInt32((Int32)(gp.Start.Longitude * 3600000)), ref GpsBuffer, offset); offset += 4;
+            Toolbox.ToBytes(Toolbox.FlipInt32((Int32)(gp.Stop.Latitude * 3600000)), ref GpsBuffer, offset); offset += 4;
+            Toolbox.ToBytes(Toolbox.FlipInt32((Int32)(gp.Stop.Longitude * 3600000)), ref GpsBuffer, offset); offset += 4;
             offset += 4; //sat does not use height
             offset += 4; //vel does not use height
 	        //satelite

@@ -54,6 +54,7 @@ namespace Gazelle
         private Button btnStart;
         private Button btnStop;
         private Button btnResetPeaks;
+        private Button btnPostProcess;
         private GroupBox gbDevice;
         private GroupBox gbGps;
         private GroupBox gbReceiver;
@@ -526,6 +527,25 @@ namespace Gazelle
             temporal.ClearWatermarks();
         }
 
+        private void btnPostProcess_Click(object sender, EventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.Filter = "Gazelle logs (*.gzl)|*.gzl|All files (*.*)|*.*";
+            if (dialog.ShowDialog(this) == DialogResult.OK)
+            {
+                LogProcessor processor = new LogProcessor();
+                if (processor.Process(dialog.FileName))
+                {
+                    MessageBox.Show("Wrote " + processor.Points + " survey points to " + processor.PointsFile + "\nand "
+                        + processor.DataRecords + " data records to " + processor.ForecasterFile, "Post-Process");
+                }
+                else
+                {
+                    MessageBox.Show(dialog.FileName + " is not a Gazelle log file.", "Post-Process");
+                }
+            }
+        }
+
         private void InitializeComponent()
         {
             this.components = new Container();
@@ -567,6 +587,7 @@ namespace Gazelle
             this.btnStart = new Button();
             this.btnStop = new Button();
             this.btnResetPeaks = new Button();
+            this.btnPostProcess = new Button();
             this.gbDevice = new GroupBox();
             this.gbGps = new GroupBox();
             this.gbReceiver = new GroupBox();
@@ -681,6 +702,7 @@ namespace Gazelle
             this.gbScan.Controls.Add(this.btnStart);
             this.gbScan.Controls.Add(this.btnStop);
             this.gbScan.Controls.Add(this.btnResetPeaks);
+            this.gbScan.Controls.Add(this.btnPostProcess);
             this.gbScan.Location = new Point(635, 125);
             this.gbScan.Name = "gbScan";
             this.gbScan.Size = new Size(645, 70);
@@ -1049,6 +1071,16 @@ namespace Gazelle
             this.btnResetPeaks.Text = "Reset Peaks";
             this.btnResetPeaks.UseVisualStyleBackColor = true;
             this.btnResetPeaks.Click += new EventHandler(this.btnResetPeaks_Click);
+            // 
+            // btnPostProcess
+            // 
+            this.btnPostProcess.Location = new Point(395, 25);
+            this.btnPostProcess.Name = "btnPostProcess";
+            this.btnPostProcess.Size = new Size(140, 35);
+            this.btnPostProcess.TabIndex = 47;
+            this.btnPostProcess.Text = "Post-Process";
+            this.btnPostProcess.UseVisualStyleBackColor = true;
+            this.btnPostProcess.Click += new EventHandler(this.btnPostProcess_Click);
             // 
             // panelBar
             // 

@@ -19,8 +19,8 @@ namespace Evrafen.Averaging
 		}
 		public bool NewData(Location start, Location stop, double[] data, int length)
 		{
-			this.MidLat = (stop.latitude - start.latitude) / 2.0;
-			this.MidLon = (stop.longitude - start.longitude) / 2.0;
+			this.MidLat = (stop.latitude + start.latitude) / 2.0;
+			this.MidLon = (stop.longitude + start.longitude) / 2.0;
 			this.SampleCount = length;
 			// Returns false on zero or negative length, before anything is sorted.
 			if (this.SampleCount <= 0)
