@@ -807,7 +807,6 @@ namespace Gazelle
             this.nudSpeed.Name = "nudSpeed";
             this.nudSpeed.Size = new Size(85, 26);
             this.nudSpeed.TabIndex = 17;
-            this.nudSpeed.TextAlign = HorizontalAlignment.Right;
             this.nudSpeed.ValueChanged += new EventHandler(this.ReceiverSetting_Changed);
             // 
             // cbUnits
