@@ -21,6 +21,7 @@ namespace Gazelle.Tests
                 Assert.True(Flag(State.STATE_DEVICE_CONNECTED) && Flag(State.STATE_RECEIVERS_AVAILABLE));
                 Assert.Equal("Firmware Version : GZ-SIM 1.04", TestData.Find<Label>(main, "lFirmware").Text);
                 Assert.Equal("Serial Number : GZ104217", TestData.Find<Label>(main, "lSerial").Text);
+                Assert.Equal("Power : Battery , Battery Level 100 %", TestData.Find<Label>(main, "lPower").Text);
                 ListBox receivers = TestData.Find<ListBox>(main, "lbReceivers");
                 Assert.Equal("Rx 1 : Slot 0 : SN RXV10001 : 136 - 174   Step: 12.5 kHz", receivers.Items[0]);
                 Assert.Equal("Rx 2 : Slot 1 : SN RXU20002 : 400 - 470   Step: 12.5 kHz", receivers.Items[1]);
