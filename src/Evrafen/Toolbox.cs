@@ -191,9 +191,8 @@ namespace Evrafen
         }
         public static Int16 FlipShort(Int16 a)
         {
-            // Swaps the two bytes, e.g. 0x1234 becomes 0x3412. For negative values % and / round
-            // toward zero, so the result is wrong for them.
-            return ((Int16)((a % 256) * 256 + a / 256));
+            // Swaps the two bytes, e.g. 0x1234 becomes 0x3412.
+            return ((Int16)(((a & 0xFF) << 8) | ((a >> 8) & 0xFF)));
         }
         public static Int32 FlipInt32(Int32 a)
         {

@@ -140,7 +140,7 @@ namespace Gazelle
                 rect.X = BarArea.Left + BarWidth / 2 + i * BarSpacing;
                 rect.Width = BarWidth;
                 rect.Y = BarArea.Bottom + 5;
-                rect.Height = (Bottom - BarArea.Bottom) / 2 - 10;
+                rect.Height = (this.Height - BarArea.Bottom) / 2 - 10;
                 g.DrawString(BarLabel[i], TickFont, Brushes.White, rect, sf);
             }
 
@@ -200,6 +200,7 @@ namespace Gazelle
             // report such a size.
             if ((this.Width > 0) && (this.Height > 0))
             {
+                MemBmp.Dispose();
                 MemBmp = new Bitmap(this.Width, this.Height);
                 BarArea.X = 15 * this.Width / 100;
                 BarArea.Y = 10 * this.Height / 100;
@@ -232,7 +233,7 @@ namespace Gazelle
                 TitleFont = Evrafen.Toolbox.MaxFont(4, 24, new Size(BarArea.Left, (int)(8 * boxSize) / 10), "XXXXX", TitleFont);
 
                 LeftLegendRect = new Rectangle(0, BarArea.Bottom, BarArea.Height, BarArea.Left / 2);
-                BottomLegendRect = new Rectangle(BarArea.Left, this.Bottom - (this.Bottom - BarArea.Bottom) / 2, BarArea.Width, (this.Bottom - BarArea.Bottom) / 2);
+                BottomLegendRect = new Rectangle(BarArea.Left, this.Height - (this.Height - BarArea.Bottom) / 2, BarArea.Width, (this.Height - BarArea.Bottom) / 2);
                 TopLegendRect = new Rectangle(BarArea.Left, 0, BarArea.Width, BarArea.Top);
                 Invalidate();
             }

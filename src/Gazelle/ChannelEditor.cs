@@ -410,12 +410,12 @@ namespace Gazelle
         private void btnDone_Click(object sender, EventArgs e)
         {
             var newFreqmhz = 0.0;
-            // Text that fails to parse leaves 0, giving Hz 0 and a WaveLength of positive
-            // infinity.
-            double.TryParse(this.tbFrequency.Text, out newFreqmhz);
-            // The frequency is written before the rate and lambda checks, so it stays stored even
-            // when a check below returns early.
-            Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].Hz = (uint)(newFreqmhz * 1000000);
+            // Only a frequency inside the range shown at the top is taken.
+            if (!double.TryParse(this.tbFrequency.Text, out newFreqmhz) || newFreqmhz < low_mhz || newFreqmhz > high_mhz)
+            {
+                MessageBox.Show("Frequency must be between " + low_mhz.ToString("F02") + " and " + high_mhz.ToString("F02") + " MHz", "Invalid Frequency");
+                return;
+            }
             var newFreqhz = newFreqmhz * 1000000;
             // Wavelength in metres, e.g. 150 MHz gives 300e6 / 150e6 = 2 m.
             double WaveLength = c / newFreqhz;
@@ -438,9 +438,7 @@ namespace Gazelle
             if (rbUTS.Checked == true)
             {
                 short rate;
-                // Unparsable text leaves 0, which passes the range check.
-                short.TryParse(this.tbSamplesPerSecond.Text, out rate);
-                if (rate > 2000 || rate < 0)
+                if (!short.TryParse(this.tbSamplesPerSecond.Text, out rate) || rate > 2000 || rate < 0)
                 {
                     MessageBox.Show("Rate must between 0 and 2000", "Invalid Rate");
                     return;
@@ -451,13 +449,18 @@ namespace Gazelle
             }
             else if (rbUSS.Checked == true)
             {
-                Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].ProcessType = 1;
                 short.TryParse(this.tbSamples.Text, out NewSamples);
-                Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].Samples = NewSamples;
+                if (NewSamples <= 0)
+                {
+                    MessageBox.Show("You must enter a valid entry for samples.");
+                    return;
+                }
                 short lambda = 0;
                 short.TryParse(this.tbLambda.Text, out lambda);
                 if (lambda > 0)
                 {
+                    Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].ProcessType = 1;
+                    Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].Samples = NewSamples;
                     // Stored in hundredths, so 40 becomes 4000.
                     Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].LambdaX100 = (short)(lambda * 100);
                     // Samples per second needed at top speed, plus one before truncation, e.g.
@@ -483,6 +486,9 @@ namespace Gazelle
                 Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].d_min = (uint)((lambda * WaveLength) * (Math.Pow(2, 24)));
             }
 
+            // Written only once every check above has passed, so a refused entry leaves the
+            // channel as it was.
+            Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].Hz = (uint)(newFreqmhz * 1000000);
             Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].inuse = true;
             this.Close();
         }

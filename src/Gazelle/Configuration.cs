@@ -64,8 +64,8 @@ namespace Gazelle
                 // Goes through the property, not the field, so the default location is saved for
                 // the next start.
                 ConfigInfoFilename = filename;
-                //create file
-                using (File.Create(filename))
+                //create file, keeping the entries of one that is already there
+                using (File.Open(filename, FileMode.OpenOrCreate))
                 { }
             }
 

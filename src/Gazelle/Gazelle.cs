@@ -112,7 +112,7 @@ namespace Gazelle
 				GzHandle = GazelleDLL.OpenUSBDevice((int)device[0].usb_id);
 
 				// See if valid GPS handle was opened.
-				if (GzHandle != null)
+				if (GzHandle != IntPtr.Zero)
 				{
 					// Register the GPS device status and data callback routines
                     Status.updated = false;

@@ -369,9 +369,10 @@ namespace Gazelle
 
         private void btnSaveConfig_Click(object sender, EventArgs e)
         {
-            if (tbConfigName.Text.Trim().Length == 0)
+            // The configuration list splits each line at its first comma, so a name holds none.
+            if (tbConfigName.Text.Trim().Length == 0 || tbConfigName.Text.Contains(","))
             {
-                MessageBox.Show("Enter a name for the configuration.");
+                MessageBox.Show("Enter a name for the configuration, without commas.");
                 return;
             }
             SaveFileDialog dialog = new SaveFileDialog();

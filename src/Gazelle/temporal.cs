@@ -9,7 +9,7 @@ namespace Gazelle
 {
     /// <summary>
     /// Strip chart for up to four RSSI traces. New readings land at the left edge of the plot, and
-    /// older ones scroll right by one time step on every paint.
+    /// older ones scroll right by one time step on each paint that AdvanceData asks for.
     /// </summary>
     public class Temporal : System.Windows.Forms.UserControl
     {
@@ -23,6 +23,7 @@ namespace Gazelle
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Timer timer1;
         private bool NewData;
+        private bool Advancing;
 
         private SolidBrush BlackBrush = new SolidBrush(System.Drawing.Color.Black);
         private SolidBrush WhiteBrush = new SolidBrush(System.Drawing.Color.White);
@@ -176,13 +177,14 @@ namespace Gazelle
             Graphics dataG = Graphics.FromImage(DataBmp);
                                    
             // One time step in pixels. With GridRangeX 217 and DataRangeX 20, the shift is 217 * 1
-            // / 20 = 10. Every paint scrolls by this much, including repaints not caused by the
-            // timer.
-            int shift = (int)NormalizeX(1);
+            // / 20 = 10. Only the paint that AdvanceData asks for scrolls; other repaints shift by
+            // nothing and draw no new segment.
+            int shift = Advancing ? (int)NormalizeX(1) : 0;
             // The shift reads from a snapshot so it copies the previous frame rather than pixels
             // it is overwriting.
             Bitmap oldData = new Bitmap(DataBmp);
             dataG.DrawImageUnscaled(oldData, shift, 0, DataBmp.Width - shift, DataBmp.Height);
+            oldData.Dispose();
 
             // DeepPink is the colour key that OverlayData makes transparent, so the vacated strip
             // shows the grid underneath.
@@ -194,7 +196,7 @@ namespace Gazelle
 
             // The trace index also picks the pen and brush colour, so a slot keeps the same colour
             // as its channel legend entry.
-            for (trace = StartTrace; trace < StartTrace + ActiveTraces; ++trace)
+            for (trace = StartTrace; Advancing && trace < StartTrace + ActiveTraces; ++trace)
             {
                 x1 = NormalizeX(0);
                 x2 = NormalizeX(1);
@@ -207,6 +209,7 @@ namespace Gazelle
                 dataG.FillEllipse(TraceBrush[trace], x1 - 2, y1 - 2, 4, 4);
                 dataG.DrawLine(TraceColor[trace], x1, y1, x2, y2);
             }
+            Advancing = false;
             OverlayData(bmpG);
             dataG.Dispose();
             g.DrawImage(bmp, 0, 0);
@@ -251,6 +254,7 @@ namespace Gazelle
             g.DrawString("HI", LegFont, BlueBrush, new RectangleF(GridRight,
                 y_total - Height / 20, Width / 20, Height / 10), sf);
             bmpG.Dispose();
+            bmp.Dispose();
         }
 
         private void DrawChannelLegend(Graphics g)
@@ -305,7 +309,7 @@ namespace Gazelle
             LegFont = Evrafen.Toolbox.MaxFont(4, 24, new Size(GridLeft, 8 * this.Height / 10), "XXXXX", LegFont);
             TitleFont = Evrafen.Toolbox.MaxFont(4, 24, new Size(GridLeft, 8 * this.Height / 10), "XXXXX", TitleFont);
 
-            BottomLegendRect = new Rectangle(GridLeft, Bottom - ((Bottom - GridBottom) / 2), (int)GridRangeX, (Bottom - GridBottom)/2);
+            BottomLegendRect = new Rectangle(GridLeft, Height - ((Height - GridBottom) / 2), (int)GridRangeX, (Height - GridBottom)/2);
             TopLegendRect = new Rectangle(GridLeft, 0, (int)GridRangeX, GridTop);
             for (int i = 0; i < num_traces; ++i)
             {
@@ -331,6 +335,7 @@ namespace Gazelle
             // A minimised or zero-sized control would make the Bitmap constructor throw, so the
             // previous bitmap is kept instead.
             if (w <= 0 || h <= 0) return;
+            DataBmp.Dispose();
             DataBmp = new Bitmap(w, h);
 
             Graphics g = Graphics.FromImage(DataBmp);
@@ -342,6 +347,7 @@ namespace Gazelle
         {
             if (w <= 0 || h <= 0) return;
 
+            BaseBmp.Dispose();
             BaseBmp = new Bitmap(w, h);
 
             // sometimes this gets new'ed after a resize before the initialization
@@ -387,6 +393,7 @@ namespace Gazelle
 
         public void AdvanceData()
         {
+            Advancing = true;
             Invalidate();
         }
 

@@ -5,7 +5,7 @@
  * Band and Channel read, and simulates one device: two receivers (VHF 136-174 MHz, UHF 400-470
  * MHz), a vehicle driving a straight track north at a steady speed, a GPS lock after the first
  * few seconds, and RSSI from the distance to a fixed transmitter with fading along the track.
- * GZ_DEVICES sets how many devices are listed (default 1).
+ * GZ_DEVICES sets how many devices are listed (default 1); GZ_OPEN_FAILS makes opening fail.
  */
 #include <math.h>
 #include <pthread.h>
@@ -234,7 +234,7 @@ int HW_GetUSBDeviceList(uint8_t *list, uint32_t *nElements, uint32_t *nDevices)
 
 void *HW_OpenUSBDevice(int usb_id)
 {
-    if (usb_id < 1 || usb_id > device_count()) return NULL;
+    if (usb_id < 1 || usb_id > device_count() || getenv("GZ_OPEN_FAILS")) return NULL;
     if (!dev.open) {
         memset(dev.rx, 0, sizeof dev.rx);
         clock_gettime(CLOCK_MONOTONIC, &dev.opened);

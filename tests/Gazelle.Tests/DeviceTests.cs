@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace Gazelle.Tests
@@ -24,6 +25,20 @@ namespace Gazelle.Tests
             finally
             {
                 Gazelle.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void ADeviceThatCannotBeOpenedIsNotConnected()
+        {
+            Environment.SetEnvironmentVariable("GZ_OPEN_FAILS", "1");
+            try
+            {
+                Assert.False(Gazelle.Connect());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GZ_OPEN_FAILS", null);
             }
         }
     }

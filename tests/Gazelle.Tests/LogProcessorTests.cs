@@ -83,11 +83,11 @@ namespace Gazelle.Tests
                 Assert.True(45.0 < first && first < second && second < 45.001);
                 // Mean, DbMean, Median, Min, Max of -60..-66, then of -70..-76.
                 Assert.Equal(new[] { "0", "0", "150.0000" }, points[0].Take(3));
-                Assert.Equal(new[] { "-62.44", "-63.00", "-62.00", "-66.00", "-60.00" }, points[0].Skip(5).Take(5));
+                Assert.Equal(new[] { "-62.44", "-63.00", "-62.00", "-66.00", "-60.00", "2.24" }, points[0].Skip(5));
                 Assert.Equal(new[] { "-73.00", "-72.00", "-76.00", "-70.00" }, points[1].Skip(6).Take(4));
                 // The temporal point stands midway between its fixes.
                 Assert.Equal(new[] { "0", "1", "150.0000", "45.0015000", "-75.0000000" }, points[2].Take(5));
-                Assert.Equal(new[] { "-85.00", "-80.00", "-90.00", "-80.00" }, points[2].Skip(6).Take(4));
+                Assert.Equal(new[] { "-85.00", "-80.00", "-90.00", "-80.00", "5.00" }, points[2].Skip(6));
 
                 byte[] fcs = File.ReadAllBytes(processor.ForecasterFile);
                 int[] sizes = { 23, 16, 17, 12, 156, 12, 12, 156, 6, 12, 156, 5 };

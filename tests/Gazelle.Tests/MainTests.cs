@@ -157,6 +157,18 @@ namespace Gazelle.Tests
             }
         }
 
+        [Fact]
+        public void TheDefaultConfigurationListKeepsItsEntriesWhenItsSavedNameIsLost()
+        {
+            string list = Directory.GetCurrentDirectory() + "\\config.gaz";
+            File.WriteAllText(list, "Route 7,/surveys/route7.cfg\n");
+            Save.Write("ConfigInfoFilename", "");
+            Configuration.RestoreConfiguration();
+            string[] names;
+            Assert.Equal(1, Configuration.GetDeviceConfigList(out names));
+            Assert.Equal("Route 7", names[0]);
+        }
+
         private static void AssertSaved()
         {
             Receiver rx = Gazelle.Receivers[1];

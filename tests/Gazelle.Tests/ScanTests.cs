@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -11,10 +12,14 @@ namespace Gazelle.Tests
 {
     public class ScanTests
     {
+        private static T Field<T>(object control, string name)
+        {
+            return (T)control.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+        }
+
         private static int[] Bars(Main main)
         {
-            object chart = typeof(Main).GetField("barChart", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
-            return (int[])typeof(BarChart).GetField("CurrentValue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(chart);
+            return Field<int[]>(Field<BarChart>(main, "barChart"), "CurrentValue");
         }
 
         private static byte[] Ids(string path)
@@ -126,6 +131,53 @@ namespace Gazelle.Tests
                 main.UpdateControls();
                 Assert.True(start.Enabled);
                 main.Close();
+            }
+        }
+
+        [Fact]
+        public void ChartsPlacedBelowTheirParentsTopKeepTheBottomLegendInside()
+        {
+            using (Form form = new Form())
+            {
+                BarChart bar = new BarChart(form);
+                bar.Bounds = new Rectangle(0, 100, 400, 300);
+                Assert.True(bar.ClientRectangle.Contains(Field<Rectangle>(bar, "BottomLegendRect")));
+                Temporal strip = new Temporal(form, 1, 0);
+                strip.Bounds = new Rectangle(0, 400, 400, 200);
+                Assert.True(strip.ClientRectangle.Contains(Field<Rectangle>(strip, "BottomLegendRect")));
+            }
+        }
+
+        private static int[] Pixels(Temporal strip)
+        {
+            Bitmap data = Field<Bitmap>(strip, "DataBmp");
+            List<int> pixels = new List<int>();
+            for (int x = 0; x < data.Width; x++)
+                for (int y = 0; y < data.Height; y++)
+                    pixels.Add(data.GetPixel(x, y).ToArgb());
+            return pixels.ToArray();
+        }
+
+        [Fact]
+        public void StripChartScrollsOnlyWhenNewDataAdvancesIt()
+        {
+            using (Form form = new Form())
+            {
+                Temporal strip = new Temporal(form, 1, 0);
+                strip.Size = new Size(400, 200);
+                form.Show();
+                Application.DoEvents();
+                strip.SetPoint(0, -60);
+                strip.AdvanceData();
+                strip.Update();
+                int[] drawn = Pixels(strip);
+                Assert.Contains(drawn, p => p != Color.DeepPink.ToArgb());
+
+                // Reset Peaks repaints the chart with no new reading.
+                strip.ClearWatermarks();
+                strip.Update();
+                Assert.Equal(drawn, Pixels(strip));
+                form.Close();
             }
         }
 

@@ -54,7 +54,7 @@ namespace Evrafen.Averaging
 				sumOfSquares += num[index] * num[index];
 			}
 			this.DbMean = sum / (double)length;
-			this.StdDev = sumOfSquares / (double)length - this.DbMean * this.DbMean;
+			this.StdDev = Math.Sqrt(sumOfSquares / (double)length - this.DbMean * this.DbMean);
 			// Averages in linear power, then converts back to decibels. For example, -10 and -20
 			// give (0.1 + 0.01) / 2 = 0.055, which is about -12.6 dB, nearer the stronger reading.
 			this.Mean = 10.0 * Math.Log10(linearSum / (double)length);

@@ -154,6 +154,7 @@ namespace Evrafen.Averaging
 			SortedData = new double[LambdaQ.Count];
 
 			int Num = LambdaQ.Count;
+			AvgSample.Samples = Num;
 			for (int index=0; index<Num; index++) {
 				ls = (Sample)LambdaQ.Dequeue();
 				// Takes the position of the middle sample, e.g. index 2 of 5 or index 2 of 4.
@@ -193,8 +194,7 @@ namespace Evrafen.Averaging
 				dBsumsq += num[index]*num[index];
 			}
 			AvgSample.DbMean = dBsum/length;
-			// This is the dB variance, not its square root.
-			AvgSample.StdDev = dBsumsq/length-AvgSample.DbMean*AvgSample.DbMean;
+			AvgSample.StdDev = Math.Sqrt(dBsumsq/length-AvgSample.DbMean*AvgSample.DbMean);
 			AvgSample.Mean = 10*Math.Log10(linsum/length);
 		}
 	}
