@@ -448,13 +448,18 @@ namespace Gazelle
                 {
                 }
             }
+            SetEffectiveRates();
+            State.SetSystemFlag(State.STATE_CONFIG_LOADED);
+            ShowConfig();
+            ShowReceiver();
+        }
+
+        private static void SetEffectiveRates()
+        {
             for (int i = 0; i < Gazelle.NumberOfReceivers; i++)
             {
                 Gazelle.Receivers[i].SetEffectiveRate();
             }
-            State.SetSystemFlag(State.STATE_CONFIG_LOADED);
-            ShowConfig();
-            ShowReceiver();
         }
 
         private void btnLogFile_Click(object sender, EventArgs e)
@@ -500,10 +505,7 @@ namespace Gazelle
         /// </summary>
         internal void StartScan()
         {
-            for (int i = 0; i < Gazelle.NumberOfReceivers; i++)
-            {
-                Gazelle.Receivers[i].SetEffectiveRate();
-            }
+            SetEffectiveRates();
             Gazelle.LoadConfiguration();
             Gazelle.Start();
             scanning = true;

@@ -174,44 +174,48 @@ namespace Gazelle
             // each paint.
             Bitmap bmp = new Bitmap(BaseBmp);
             Graphics bmpG = Graphics.FromImage(bmp);
-            Graphics dataG = Graphics.FromImage(DataBmp);
-                                   
-            // One time step in pixels. With GridRangeX 217 and DataRangeX 20, the shift is 217 * 1
-            // / 20 = 10. Only the paint that AdvanceData asks for scrolls; other repaints shift by
-            // nothing and draw no new segment.
-            int shift = Advancing ? (int)NormalizeX(1) : 0;
-            // The shift reads from a snapshot so it copies the previous frame rather than pixels
-            // it is overwriting.
-            Bitmap oldData = new Bitmap(DataBmp);
-            dataG.DrawImageUnscaled(oldData, shift, 0, DataBmp.Width - shift, DataBmp.Height);
-            oldData.Dispose();
-
-            // DeepPink is the colour key that OverlayData makes transparent, so the vacated strip
-            // shows the grid underneath.
-            dataG.FillRectangle(new SolidBrush(Color.DeepPink), new Rectangle(0, 0, shift, DataBmp.Height));
-
-            int trace;
-            long x1, x2;
-            short y1, y2;
-
-            // The trace index also picks the pen and brush colour, so a slot keeps the same colour
-            // as its channel legend entry.
-            for (trace = StartTrace; Advancing && trace < StartTrace + ActiveTraces; ++trace)
+            // Only the paint that AdvanceData asks for scrolls the data and draws the new segment;
+            // other repaints show it as it stands.
+            if (Advancing)
             {
-                x1 = NormalizeX(0);
-                x2 = NormalizeX(1);
-                
-                // Only slots 0 (newest) and 1 (previous) are drawn. The new segment spans x = 0 to
-                // x = shift, which is exactly the strip just cleared.
-                y1 = NormalizeY((int)rssi[trace][0]);
-                y2 = NormalizeY((int)rssi[trace][1]);
-                
-                dataG.FillEllipse(TraceBrush[trace], x1 - 2, y1 - 2, 4, 4);
-                dataG.DrawLine(TraceColor[trace], x1, y1, x2, y2);
+                Graphics dataG = Graphics.FromImage(DataBmp);
+
+                // One time step in pixels. With GridRangeX 217 and DataRangeX 20, the shift is
+                // 217 * 1 / 20 = 10.
+                int shift = (int)NormalizeX(1);
+                // The shift reads from a snapshot so it copies the previous frame rather than
+                // pixels it is overwriting.
+                Bitmap oldData = new Bitmap(DataBmp);
+                dataG.DrawImageUnscaled(oldData, shift, 0, DataBmp.Width - shift, DataBmp.Height);
+                oldData.Dispose();
+
+                // DeepPink is the colour key that OverlayData makes transparent, so the vacated
+                // strip shows the grid underneath.
+                dataG.FillRectangle(new SolidBrush(Color.DeepPink), new Rectangle(0, 0, shift, DataBmp.Height));
+
+                int trace;
+                long x1, x2;
+                short y1, y2;
+
+                // The trace index also picks the pen and brush colour, so a slot keeps the same
+                // colour as its channel legend entry.
+                for (trace = StartTrace; trace < StartTrace + ActiveTraces; ++trace)
+                {
+                    x1 = NormalizeX(0);
+                    x2 = NormalizeX(1);
+
+                    // Only slots 0 (newest) and 1 (previous) are drawn. The new segment spans x = 0
+                    // to x = shift, which is exactly the strip just cleared.
+                    y1 = NormalizeY((int)rssi[trace][0]);
+                    y2 = NormalizeY((int)rssi[trace][1]);
+
+                    dataG.FillEllipse(TraceBrush[trace], x1 - 2, y1 - 2, 4, 4);
+                    dataG.DrawLine(TraceColor[trace], x1, y1, x2, y2);
+                }
+                dataG.Dispose();
+                Advancing = false;
             }
-            Advancing = false;
             OverlayData(bmpG);
-            dataG.Dispose();
             g.DrawImage(bmp, 0, 0);
 
             // top legend
