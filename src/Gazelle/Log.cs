@@ -36,11 +36,10 @@ namespace Gazelle
         public static bool Valid = false;
         public static long Bytes = 0L;
         /// <summary>
-        /// Holds one of the LS_ values; GetStatusString and GetColor switch on the raw numbers 0, 1
-        /// and 2, so these constants must keep their values.
+        /// Holds one of the LS_ values.
         /// </summary>
-        public static int LogStatus = 0;
-        public static int WriteMode = 0;
+        public static int LogStatus = LS_NONE;
+        public static int WriteMode = WM_APPEND;
         public static string FileSize = "0 bytes";
         public static bool WriteComplete = false;
         private static FileStream fs;
@@ -57,7 +56,7 @@ namespace Gazelle
             {
                 _Filename = value;
                 Bytes = 0L;
-                LogStatus = 1;
+                LogStatus = LS_CLOSED;
                 Save.Write("LogFile", _Filename);
                 if (_Filename.Length > 0)
                 {
@@ -95,16 +94,15 @@ namespace Gazelle
 
         public static string GetStatusString()
         {
-            string text = "";
             switch (LogStatus)
             {
-                case 0:
+                case LS_NONE:
                     return "N/A";
 
-                case 1:
+                case LS_CLOSED:
                     return "CLOSED";
 
-                case 2:
+                case LS_OPEN:
                     return "LOG ON";
             }
             return "???";
@@ -115,14 +113,14 @@ namespace Gazelle
             Color silver = Color.Silver;
             switch (LogStatus)
             {
-                case 0:
+                case LS_NONE:
                     silver = Color.Silver;
                     break;
 
-                case 1:
+                case LS_CLOSED:
                     return Color.Red;
 
-                case 2:
+                case LS_OPEN:
                     return Color.Lime;
 
                 default:
@@ -138,33 +136,33 @@ namespace Gazelle
         /// </summary>
         public static void Open()
         {
-            if (!File.Exists(Filename) || (WriteMode == 1))
+            if (!File.Exists(Filename) || (WriteMode == WM_OVERWRITE))
             {
                 fs = new FileStream(Filename, FileMode.Create);
                 LogFile = new BinaryWriter(fs);
-                LogStatus = 2;
+                LogStatus = LS_OPEN;
                 byte[] buffer = new byte[0x400];
                 uint bytes = 0;
                 bytes = Toolbox.ToBytes("BVSGAZELLE", ref buffer, 0);
-                // LogStatus must already be 2 here, because Write drops records while the status
-                // is closed.
-                Write(0, buffer, bytes);
+                // LogStatus must already be LS_OPEN here, because Write drops records while the
+                // status is closed.
+                Write(ID_IDSTR, buffer, bytes);
                 bytes = Toolbox.ToBytes(Gazelle.FirmwareVersion, ref buffer, 0);
-                Write(2, buffer, bytes);
+                Write(ID_FWV, buffer, bytes);
                 bytes = Toolbox.ToBytes(Gazelle.SerialNumber, ref buffer, 0);
-                Write(3, buffer, bytes);
+                Write(ID_SN, buffer, bytes);
                 buffer[0] = 1;
-                Write(1, buffer, 1);
+                Write(ID_FV, buffer, 1);
                 // Every field of this record is written at a fixed width, except the receiver
                 // serial number, which is preceded by its two-byte length.
                 FormatReceiverInformation(ref buffer, out bytes);
-                Write(0x10, buffer, bytes);
+                Write(ID_RX, buffer, bytes);
             }
             else
             {
                 fs = new FileStream(Filename, FileMode.Append);
                 LogFile = new BinaryWriter(fs);
-                LogStatus = 2;
+                LogStatus = LS_OPEN;
             }
             WriteScanRequirements();
         }
@@ -184,34 +182,33 @@ namespace Gazelle
                 buffer[index++] = Gazelle.Receivers[i].NumberOfBands;
                 for (int j = 0; j < Gazelle.Receivers[i].NumberOfBands; j++)
                 {
-                    int num3;
                     Toolbox.ToBytes(Gazelle.Receivers[i].Bands[j].LowHz, ref buffer, index);
                     // The offset is advanced by hand, so each step here must match the width of
                     // the field's type as it goes to Toolbox.ToBytes.
-                    index = (short) (index + 8);
+                    index += 8;
                     Toolbox.ToBytes(Gazelle.Receivers[i].Bands[j].HighHz, ref buffer, index);
-                    index = (short) (index + 8);
+                    index += 8;
                     Toolbox.ToBytes(Gazelle.Receivers[i].Bands[j].StepHz, ref buffer, index);
-                    index = (short) (index + 4);
-                    for (num3 = 0; num3 < 8; num3++)
+                    index += 4;
+                    for (int k = 0; k < 8; k++)
                     {
-                        Toolbox.ToBytes(Gazelle.Receivers[i].Bands[j].IfBwHz[num3], ref buffer, index);
-                        index = (short) (index + 4);
+                        Toolbox.ToBytes(Gazelle.Receivers[i].Bands[j].IfBwHz[k], ref buffer, index);
+                        index += 4;
                     }
                 }
                 Toolbox.ToBytes(Gazelle.Receivers[i].Version_Low, ref buffer, index);
-                index = (short) (index + 2);
+                index += 2;
                 Toolbox.ToBytes(Gazelle.Receivers[i].Version_Mid, ref buffer, index);
-                index = (short) (index + 2);
+                index += 2;
                 Toolbox.ToBytes(Gazelle.Receivers[i].Version_High, ref buffer, index);
-                index = (short) (index + 2);
-                uint num4 = Toolbox.HowManyBytes(Gazelle.Receivers[i].Serial_Number);
+                index += 2;
+                uint serialLength = Toolbox.HowManyBytes(Gazelle.Receivers[i].Serial_Number);
                 // The uint count lands at four bytes but only two are kept: the next field
                 // overwrites the upper two.
-                Toolbox.ToBytes(num4, ref buffer, index);
-                index = (short) (index + 2);
+                Toolbox.ToBytes(serialLength, ref buffer, index);
+                index += 2;
                 Toolbox.ToBytes(Gazelle.Receivers[i].Serial_Number, ref buffer, index);
-                index = (short) (index + ((short) num4));
+                index += (short) serialLength;
             }
             len = (uint) index;
         }
@@ -224,27 +221,27 @@ namespace Gazelle
         {
             short offset = 0;
             byte[] buffer = new byte[0x400];
-            uint num2 = Toolbox.ToBytes(s.latitude, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(s.longitude, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(s.altitude, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
+            uint written = Toolbox.ToBytes(s.latitude, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(s.longitude, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(s.altitude, ref buffer, offset);
+            offset += (short) written;
             buffer[offset++] = s.satellites;
             buffer[offset++] = s.Lock;
-            num2 = Toolbox.ToBytes(s.hour, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(s.minute, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(s.second, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(s.month, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(s.day, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(s.year, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            Write(160, buffer, (uint) offset);
+            written = Toolbox.ToBytes(s.hour, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(s.minute, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(s.second, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(s.month, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(s.day, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(s.year, ref buffer, offset);
+            offset += (short) written;
+            Write(ID_STATUS, buffer, (uint) offset);
         }
 
         /// <summary>
@@ -254,64 +251,64 @@ namespace Gazelle
         public static void WriteData(Data d, short[] rssi)
         {
             short offset = 0;
-            uint num2 = 0;
+            uint written = 0;
             byte[] buffer = new byte[0x2000];
             buffer[offset++] = d.rx;
             buffer[offset++] = d.channel;
             // The frequency is widened to double, so it always takes 8 bytes whatever the type of
             // hz.
-            num2 = Toolbox.ToBytes((double) d.hz, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.start.pos.latitude, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.start.pos.longitude, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.start.pos.altitude, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
+            written = Toolbox.ToBytes((double) d.hz, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.start.pos.latitude, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.start.pos.longitude, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.start.pos.altitude, ref buffer, offset);
+            offset += (short) written;
             buffer[offset++] = d.start.pos.fix;
             buffer[offset++] = d.start.pos.flags;
-            num2 = Toolbox.ToBytes(d.start.time.hour, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.start.time.minute, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.start.time.second, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.start.time.month, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.start.time.day, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.start.time.year, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.stop.pos.latitude, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.stop.pos.longitude, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.stop.pos.altitude, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
+            written = Toolbox.ToBytes(d.start.time.hour, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.start.time.minute, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.start.time.second, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.start.time.month, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.start.time.day, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.start.time.year, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.stop.pos.latitude, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.stop.pos.longitude, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.stop.pos.altitude, ref buffer, offset);
+            offset += (short) written;
             buffer[offset++] = d.stop.pos.fix;
             buffer[offset++] = d.stop.pos.flags;
-            num2 = Toolbox.ToBytes(d.stop.time.hour, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.stop.time.minute, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.stop.time.second, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.stop.time.month, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.stop.time.day, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.stop.time.year, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
+            written = Toolbox.ToBytes(d.stop.time.hour, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.stop.time.minute, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.stop.time.second, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.stop.time.month, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.stop.time.day, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.stop.time.year, ref buffer, offset);
+            offset += (short) written;
             buffer[offset++] = d.proc_type;
-            num2 = Toolbox.ToBytes(d.res_dist, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
-            num2 = Toolbox.ToBytes(d.samples, ref buffer, offset);
-            offset = (short) (offset + ((short) num2));
+            written = Toolbox.ToBytes(d.res_dist, ref buffer, offset);
+            offset += (short) written;
+            written = Toolbox.ToBytes(d.samples, ref buffer, offset);
+            offset += (short) written;
             // The samples are copied as raw short bytes in machine order, which is little-endian
             // on Windows.
             Buffer.BlockCopy(rssi, 0, buffer, offset, rssi.Length * 2);
-            offset = (short) (offset + ((short) (rssi.Length * 2)));
-            Write(0xa1, buffer, (uint) offset);
+            offset += (short) (rssi.Length * 2);
+            Write(ID_DATA, buffer, (uint) offset);
         }
 
         /// <summary>
@@ -324,15 +321,15 @@ namespace Gazelle
             byte[] buffer = new byte[0x400];
             short index = 0;
             buffer[index] = Gazelle.NumberOfReceivers;
-            index = (short) (index + 1);
+            index++;
             for (int i = 0; i < Gazelle.NumberOfReceivers; i++)
             {
                 buffer[index] = Gazelle.Receivers[i].SpeedUnits;
-                index = (short) (index + 1);
+                index++;
                 Toolbox.ToBytes(Gazelle.Receivers[i].MaximumVehicleSpeed, ref buffer, index);
-                index = (short) (index + 2);
+                index += 2;
                 Toolbox.ToBytes(Gazelle.Receivers[i].EffectiveSamplingRate, ref buffer, index);
-                index = (short) (index + 2);
+                index += 2;
                 for (int j = 0; j < 4; j++)
                 {
                     if (Gazelle.Receivers[i].ScanChannel[j].inuse)
@@ -343,18 +340,18 @@ namespace Gazelle
                     {
                         buffer[index] = 0;
                     }
-                    index = (short) (index + 1);
+                    index++;
                     buffer[index] = Gazelle.Receivers[i].ScanChannel[j].ProcessType;
-                    index = (short) (index + 1);
+                    index++;
                     Toolbox.ToBytes(Gazelle.Receivers[i].ScanChannel[j].LambdaX100, ref buffer, index);
-                    index = (short) (index + 2);
+                    index += 2;
                     Toolbox.ToBytes(Gazelle.Receivers[i].ScanChannel[j].Rate, ref buffer, index);
-                    index = (short) (index + 2);
+                    index += 2;
                     Toolbox.ToBytes(Gazelle.Receivers[i].ScanChannel[j].Samples, ref buffer, index);
-                    index = (short) (index + 2);
+                    index += 2;
                 }
             }
-            Write(0xa2, buffer, (uint) index);
+            Write(ID_REQUIRE, buffer, (uint) index);
         }
 
         /// <summary>
@@ -363,7 +360,7 @@ namespace Gazelle
         /// </summary>
         public static void Write(byte id, byte[] data, uint bytes)
         {
-            if ((LogFile != null) && (LogStatus != 1))
+            if ((LogFile != null) && (LogStatus != LS_CLOSED))
             {
                 LogFile.Write(id);
                 LogFile.Write((ushort) bytes);
@@ -388,7 +385,7 @@ namespace Gazelle
         /// </summary>
         public static void Close()
         {
-            LogStatus = 1;
+            LogStatus = LS_CLOSED;
             Thread.Sleep(100);
             LogFile.Close();
             fs.Close();
