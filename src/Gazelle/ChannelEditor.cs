@@ -424,9 +424,9 @@ namespace Gazelle
             double MetersPerSecond = 0.0;
 
             //Set the units to user settings
-            if (Gazelle.Receivers[rx - 1].SpeedUnits == 0)
+            if (Gazelle.Receivers[rx - 1].SpeedUnits == SpeedUnit.MPH)
             {
-                // SpeedUnits 0 is miles per hour, at 0.44704 m/s each. Otherwise km/h, e.g. 100
+                // Miles per hour are 0.44704 m/s each. Otherwise km/h, e.g. 100
                 // km/h = 27.78 m/s.
                 MetersPerSecond = Gazelle.Receivers[rx - 1].MaximumVehicleSpeed * 0.44704;
             }
@@ -444,7 +444,7 @@ namespace Gazelle
                     return;
                 }
 
-                Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].ProcessType = 3;
+                Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].ProcessType = ProcessingType.TEMPORAL_SAMPLING;
                 Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].Rate = rate;
             }
             else if (rbUSS.Checked == true)
@@ -459,7 +459,7 @@ namespace Gazelle
                 short.TryParse(this.tbLambda.Text, out lambda);
                 if (lambda > 0)
                 {
-                    Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].ProcessType = 1;
+                    Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].ProcessType = ProcessingType.UNIFORM_SPATIAL_SAMPLING;
                     Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].Samples = NewSamples;
                     // Stored in hundredths, so 40 becomes 4000.
                     Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].LambdaX100 = (short)(lambda * 100);
@@ -478,7 +478,7 @@ namespace Gazelle
             }
             else
             {
-                Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].ProcessType = 2;
+                Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].ProcessType = ProcessingType.UNCORRELATED_SPATIAL_SAMPLING;
                 Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].LambdaX100 = (short)(((double)nudLambdas.Value) * 100);
                 double lambda = (double)nudLambdas.Value;
                 // E.g. 27.78 m/s / (0.3 * 2 m) = 46.3, +1 truncates to 47 samples per second.
@@ -496,14 +496,14 @@ namespace Gazelle
         private void ChannelEditor_Load(object sender, EventArgs e)
         {
             low_mhz = Gazelle.Receivers[rx - 1].Bands[0].LowHz / 1000000.0;
-            string sStopNotTop = low_mhz.ToString("F02");
-            sStopNotTop += "-";
+            string range = low_mhz.ToString("F02");
+            range += "-";
             high_mhz = Gazelle.Receivers[rx - 1].Bands[0].HighHz / 1000000.0;
-            sStopNotTop += high_mhz.ToString("F02");
-            sStopNotTop += " MHz";
+            range += high_mhz.ToString("F02");
+            range += " MHz";
 
             string slot = Gazelle.Receivers[rx - 1].Slot.ToString();
-            lReceiver.Text = "Rx # " + rx + " , Slot # " + slot + " , Range : " + sStopNotTop;
+            lReceiver.Text = "Rx # " + rx + " , Slot # " + slot + " , Range : " + range;
 
             tbChannelIndex.Text = ch.ToString();
 
@@ -512,7 +512,7 @@ namespace Gazelle
                 this.tbFrequency.Text = (Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].Hz / 1000000.0).ToString("F04");
                 switch (Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].ProcessType)
                 {
-                    case 2:
+                    case ProcessingType.UNCORRELATED_SPATIAL_SAMPLING:
                         this.rbMUD.Checked = true;
                         this.tbSamplesPerSecond.Text = "";
                         this.tbSamples.Text = "100";
@@ -522,14 +522,14 @@ namespace Gazelle
                         // outside Minimum..Maximum throws.
                         this.nudLambdas.Value = (decimal)Math.Max(0.3, Math.Min(lambdas, 0.5));
                         return;
-                    case 1:
+                    case ProcessingType.UNIFORM_SPATIAL_SAMPLING:
                         this.rbUSS.Checked = true;
                         this.tbSamplesPerSecond.Text = "";
                         this.tbSamples.Text = Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].Samples.ToString();
                         this.tbLambda.Text = "40";
                         this.nudLambdas.Value = 0.3M;
                         return;
-                    case 3:
+                    case ProcessingType.TEMPORAL_SAMPLING:
                         this.rbUTS.Checked = true;
                         this.tbSamplesPerSecond.Text = Gazelle.Receivers[rx - 1].ScanChannel[ch - 1].Rate.ToString();
                         this.tbSamples.Text = "100";
