@@ -17,36 +17,29 @@ namespace Evrafen
         /// </summary>
         public static void ToBytes(ulong src, ref byte[] dest, short offset)
         {
-            byte[] temp = new byte[8];
-            temp = BitConverter.GetBytes(src);
+            byte[] temp = BitConverter.GetBytes(src);
             Buffer.BlockCopy(temp, 0, dest, offset, 8);
         }
         public static uint ToBytes(uint src, ref byte[] dest, short offset)
         {
-            byte[] temp = new byte[4];
-            temp = BitConverter.GetBytes(src);
+            byte[] temp = BitConverter.GetBytes(src);
             Buffer.BlockCopy(temp, 0, dest, offset, 4);
             return (4);
         }
         public static uint ToBytes(ushort src, ref byte[] dest, short offset)
         {
-            byte[] temp = new byte[2];
-            temp = BitConverter.GetBytes(src);
+            byte[] temp = BitConverter.GetBytes(src);
             Buffer.BlockCopy(temp, 0, dest, offset, 2);
             return (2);
         }
         public static void ToBytes(short src, ref byte[] dest, short offset)
         {
-            byte[] temp = new byte[2];
-
-            temp = BitConverter.GetBytes(src);
+            byte[] temp = BitConverter.GetBytes(src);
             Buffer.BlockCopy(temp, 0, dest, offset, 2);
         }
         public static uint ToBytes(int src, ref byte[] dest, short offset)
         {
-            byte[] temp = new byte[4];
-
-            temp = BitConverter.GetBytes(src);
+            byte[] temp = BitConverter.GetBytes(src);
             Buffer.BlockCopy(temp, 0, dest, offset, 4);
             return ((uint)temp.Length);
         }
@@ -59,14 +52,12 @@ namespace Evrafen
         {
             // ASCII turns each non-ASCII character into one '?' byte, so the count equals
             // src.Length.
-            byte[] temp = new byte[src.Length];
-            temp = System.Text.Encoding.ASCII.GetBytes(src);
+            byte[] temp = System.Text.Encoding.ASCII.GetBytes(src);
              return ((uint)temp.Length);
        }
         public static uint ToBytes(string src, ref byte[] dest, short offset)
         {
-            byte[] temp = new byte[src.Length];
-            temp = System.Text.Encoding.ASCII.GetBytes(src);
+            byte[] temp = System.Text.Encoding.ASCII.GetBytes(src);
             Buffer.BlockCopy(temp, 0, dest, offset, temp.Length);
             return ((uint)temp.Length);
         }

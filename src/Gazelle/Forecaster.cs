@@ -131,12 +131,12 @@ namespace Gazelle
             RfBuffer = new byte[17];
             Array.Clear(RfBuffer, 0, RfBuffer.Length);
             Toolbox.ToBytes((Int16)0x0f, ref RfBuffer, offset); offset += 2;
-            RfBuffer[offset++] = (byte)1;
-            RfBuffer[offset++] = (byte)1; 
+            RfBuffer[offset++] = 1;
+            RfBuffer[offset++] = 1; 
             // The lowest LowHz and highest HighHz across all bands give the range of the record.
-            uint min = GetMinCount(rx);
+            uint min = GetMinKHz(rx);
             Toolbox.ToBytes(min, ref RfBuffer, offset); offset += 4;
-            uint max = GetMaxCount(rx);
+            uint max = GetMaxKHz(rx);
             Toolbox.ToBytes(max, ref RfBuffer, offset); offset += 4;
             ushort span = 256;
             Toolbox.ToBytes(span, ref RfBuffer, offset); offset += 2;
@@ -148,7 +148,7 @@ namespace Gazelle
             RfBuffer[offset++] = chksum;
         }
 
-        private static uint GetMinCount(Receiver rx)
+        private static uint GetMinKHz(Receiver rx)
         {
             if (rx.NumberOfBands == 0)
                 return 0;
@@ -161,7 +161,7 @@ namespace Gazelle
             return (uint)(min/1000);
         }
 
-        private static uint GetMaxCount(Receiver rx)
+        private static uint GetMaxKHz(Receiver rx)
         {
             if (rx.NumberOfBands == 0)
                 return 0;

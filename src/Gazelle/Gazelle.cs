@@ -325,8 +325,8 @@ namespace Gazelle
 				}
 				// Level is the signed 16-bit value at bytes 1 and 2, clamped to 0..100, so 130
 				// reads as 100 and -5 as 0.
-				BatteryLevel = (short)BitConverter.ToInt16(buffer, 1);
-				BatteryLevel = (short)Math.Max((int)0, (int)Math.Min((int)100, (int)BatteryLevel));
+				BatteryLevel = BitConverter.ToInt16(buffer, 1);
+				BatteryLevel = (short)Math.Max(0, Math.Min(100, (int)BatteryLevel));
 			}
 		}
 
@@ -409,14 +409,14 @@ namespace Gazelle
 			ssize = Marshal.SizeOf(data);
 			// Total bytes are header plus two per sample, so a 24-byte header with 100 samples
 			// copies 224 bytes.
-			count = ssize + (int)(sizeof(short) * data.samples);
+			count = ssize + sizeof(short) * data.samples;
 			buffer = new byte[count];
 
 			// Convert the pointer to a byte array
 			Marshal.Copy(dptr, buffer, 0, count);
 
 			// copy the samples out of the data packet
-			rssi = new short[(int)data.samples];
+			rssi = new short[data.samples];
 			// Samples start right after the header; the byte count is twice the sample count.
 			Buffer.BlockCopy(buffer, ssize, rssi, 0, data.samples * 2);
 

@@ -88,7 +88,7 @@ namespace Gazelle
 		{
 			// Each receiver record is 20 bytes, so receiver 2 starts at byte 40 of the shared
 			// buffer.
-			int offset = rx * 20;
+			int offset = rx * GetBufferSize();
 
 			Slot = data[offset++];
 			NumberOfBands = data[offset++];
@@ -169,7 +169,6 @@ namespace Gazelle
 				else
 				{
 					max = (short)(1000 / count);
-					EffectiveSamplingRate = Math.Min(max, highest);
 				}
 
 				// Set to lowest rate

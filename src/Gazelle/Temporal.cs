@@ -206,8 +206,8 @@ namespace Gazelle
 
                     // Only slots 0 (newest) and 1 (previous) are drawn. The new segment spans x = 0
                     // to x = shift, which is exactly the strip just cleared.
-                    y1 = NormalizeY((int)rssi[trace][0]);
-                    y2 = NormalizeY((int)rssi[trace][1]);
+                    y1 = NormalizeY(rssi[trace][0]);
+                    y2 = NormalizeY(rssi[trace][1]);
 
                     dataG.FillEllipse(TraceBrush[trace], x1 - 2, y1 - 2, 4, 4);
                     dataG.DrawLine(TraceColor[trace], x1, y1, x2, y2);

@@ -36,7 +36,6 @@ namespace Evrafen.Averaging
 		{
 			Array.Sort<double>(this.SortedData, 0, this.SampleCount);
 			this.Calculate(this.SortedData, this.SampleCount);
-			new AveragedSample();
 			// With an even count this takes the upper of the two middle values.
 			this.Median = this.SortedData[this.SampleCount / 2];
 			this.Min = this.SortedData[0];
@@ -53,11 +52,11 @@ namespace Evrafen.Averaging
 				sum += num[index];
 				sumOfSquares += num[index] * num[index];
 			}
-			this.DbMean = sum / (double)length;
-			this.StdDev = Math.Sqrt(sumOfSquares / (double)length - this.DbMean * this.DbMean);
+			this.DbMean = sum / length;
+			this.StdDev = Math.Sqrt(sumOfSquares / length - this.DbMean * this.DbMean);
 			// Averages in linear power, then converts back to decibels. For example, -10 and -20
 			// give (0.1 + 0.01) / 2 = 0.055, which is about -12.6 dB, nearer the stronger reading.
-			this.Mean = 10.0 * Math.Log10(linearSum / (double)length);
+			this.Mean = 10.0 * Math.Log10(linearSum / length);
 		}
 	}
 }
