@@ -369,13 +369,13 @@ namespace Gazelle
     /// returns only the device count.
     /// </summary>
     [DllImport("gz.dll", EntryPoint = "FT_ListDevices")]
-    extern static FT_STATUS ListDevices_1(out UInt32 nDevices, IntPtr ptr, UInt32 flags);
+    extern static FT_STATUS FT_ListDevices(out UInt32 nDevices, IntPtr ptr, UInt32 flags);
 
     public static FT_STATUS ListNumberDevices(out UInt32 nDevices)
     {
       FT_STATUS stat;
       IntPtr ptr = new IntPtr();
-      stat = ListDevices_1(out nDevices, ptr, GazelleDLL.FT_LIST_NUMBER_ONLY);
+      stat = FT_ListDevices(out nDevices, ptr, GazelleDLL.FT_LIST_NUMBER_ONLY);
       return stat;
     }
 
