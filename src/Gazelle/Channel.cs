@@ -30,11 +30,11 @@ namespace Gazelle
 		public string GetParmString()
 		{
 			string tmp = "";
-			double samples;
+			double mhz;
 
 			tmp = "Channel " + index + " : ";
-			samples = (double)Hz / 1e6;
-			tmp += ( "   " + samples.ToString("F04") + " MHz" );
+			mhz = (double)Hz / 1e6;
+			tmp += ( "   " + mhz.ToString("F04") + " MHz" );
 			tmp += ("   " + ProcessingType.ToString(ProcessType));
 			tmp += "   Req: " + Rate + "samples/sec";
 
