@@ -135,7 +135,10 @@ namespace Gazelle
             {
                 LoadConfig(Configuration.CurrentConfigIndex);
             }
-            ShowConfig();
+            else
+            {
+                ShowConfig();
+            }
 
             Gazelle.OnStatus += new Gazelle.StatusHandler(this.Gazelle_OnStatus);
             Gazelle.OnData += new Gazelle.DataHandler(this.Gazelle_OnData);
