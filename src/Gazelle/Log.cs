@@ -28,6 +28,10 @@ namespace Gazelle
         public const byte ID_DATA = 0xa1;
         public const byte ID_REQUIRE = 0xa2;
         /// <summary>
+        /// The payload of the ID_IDSTR record that starts every log.
+        /// </summary>
+        public const string IDENTITY = "BVSGAZELLE";
+        /// <summary>
         /// LogFile and fs are both null until Open is first called; Write checks LogFile, but Close
         /// uses both without checking.
         /// </summary>
@@ -143,7 +147,7 @@ namespace Gazelle
                 LogStatus = LS_OPEN;
                 byte[] buffer = new byte[0x400];
                 uint bytes = 0;
-                bytes = Toolbox.ToBytes("BVSGAZELLE", ref buffer, 0);
+                bytes = Toolbox.ToBytes(IDENTITY, ref buffer, 0);
                 // LogStatus must already be LS_OPEN here, because Write drops records while the
                 // status is closed.
                 Write(ID_IDSTR, buffer, bytes);

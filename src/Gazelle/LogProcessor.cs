@@ -34,7 +34,7 @@ namespace Gazelle
         public bool Process(string logPath)
         {
             ReadRecords(logPath);
-            if (records.Count == 0 || records[0].Key != Log.ID_IDSTR || Encoding.ASCII.GetString(records[0].Value) != "BVSGAZELLE")
+            if (records.Count == 0 || records[0].Key != Log.ID_IDSTR || Encoding.ASCII.GetString(records[0].Value) != Log.IDENTITY)
             {
                 return false;
             }
